@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class Rotate : MonoBehaviour {
+
+
+    private Vector3 angle;
+
+
+	// Use this for initialization
+	void Start () {
+        // The starting angles are kept, so X and Z never change.
+        angle = transform.eulerAngles;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+
+        // Spins 100 degrees per second around Y, regardless of frame rate.
+        angle.y += Time.deltaTime * 100;
+        transform.eulerAngles = angle;
+
+
+	}
+}
