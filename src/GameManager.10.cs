@@ -342,7 +342,7 @@ public partial class GameManager : MonoBehaviour
                 int messageType = UnityEngine.Random.Range(1, 4);
                 // The eleven town arrays are read by hand, so TOWNS_NUMBER must be at least 11 and
                 // each array must hold goodIndex.
-                int[] goodPrices = new int[this.TOWNS_NUMBER];
+                int[] goodPrices = new int[TOWNS_NUMBER];
                 //copy the prices of "goodIndex" into each town
                 goodPrices[0] = this.town1Goods[goodIndex].GetPrice();
                 goodPrices[1] = this.town2Goods[goodIndex].GetPrice();
@@ -362,7 +362,7 @@ public partial class GameManager : MonoBehaviour
                     case 1:
                         {
                             int maxPrice = goodPrices[0];
-                            for (int i = 1; i < this.TOWNS_NUMBER; i++)
+                            for (int i = 1; i < TOWNS_NUMBER; i++)
                             {
                                 // The strict comparison keeps the first town on ties, so town 0
                                 // wins when all prices are equal.
@@ -379,7 +379,7 @@ public partial class GameManager : MonoBehaviour
                     case 2:
                         {
                             int minPrice = goodPrices[0];
-                            for (int i = 1; i < this.TOWNS_NUMBER; i++)
+                            for (int i = 1; i < TOWNS_NUMBER; i++)
                             {
                             // As with the maximum, a tie keeps the earliest town.
                             if (goodPrices[i] < minPrice)
@@ -791,7 +791,7 @@ public partial class GameManager : MonoBehaviour
             // milestone.
             for (int i = 0; i < 10; i++)
             {
-                if (i < this.AVAILABLE_WARES_FOREACH[SceneManager.GetActiveScene().buildIndex])
+                if (i < AVAILABLE_WARES_FOREACH[SceneManager.GetActiveScene().buildIndex])
                 {
                     if (stats.GetFictionalProfit() >= INCOME_MILESTONES[i])
                     {
@@ -828,7 +828,7 @@ public partial class GameManager : MonoBehaviour
             this.marketplacePanel.transform.FindChild("ScrollViewBanner").gameObject.SetActive(false);
             for (int i = 0; i < 10; i++)
             {
-                if (i < this.AVAILABLE_WARES_FOREACH[SceneManager.GetActiveScene().buildIndex])
+                if (i < AVAILABLE_WARES_FOREACH[SceneManager.GetActiveScene().buildIndex])
                 {
                     if (stats.GetFictionalProfit() >= INCOME_MILESTONES[i])
                     {

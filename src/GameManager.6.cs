@@ -21,7 +21,7 @@ public partial class GameManager : MonoBehaviour {
         float itemModifier = 0f;
         for (int i = 0; i < ownedItems.Length; i++) {
             if (ownedItems[i] != null) {
-                if (ownedItems[i].WhatToNodify() == Item.ToModify.Travelling) itemModifier += ownedItems[i].GetModifier();
+                if (ownedItems[i].WhatToNodify() == Item.ToModify.CaravanSpeed) itemModifier += ownedItems[i].GetModifier();
             }
         }
         string speedText = string.Empty;
