@@ -17,3 +17,16 @@ public class StartTests : GameTest
         Assert.NotNull(AudioManager.instance);
     }
 }
+
+public class IslandStartTests : GameTest
+{
+    [Fact]
+    public void ANewIslandShowsFiveThousandGoldAndTheFirstDay()
+    {
+        Island(1);
+        Assert.Equal("island1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Equal("5000", Shown("GoldText"));
+        Assert.Equal("Monday, 01/01", Shown("DateText"));
+        Assert.Equal("0/30", Shown("CargoText"));
+    }
+}
