@@ -210,10 +210,11 @@ public partial class GameManager : MonoBehaviour
         {
             activeTransportQuest = new TransportQuest(PlayerPrefs.GetString("QTTargetTown" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetString("QTPackage" + SceneManager.GetActiveScene().buildIndex), PlayerPrefs.GetInt("QTReward" + SceneManager.GetActiveScene().buildIndex));
             // The package number is recovered by matching the package name against
-            // goodsRespectively. If no name matches, SetPackageNumber is never called.
+            // goodsRespectivelyToUser, the shown names it was saved with. If no name matches,
+            // SetPackageNumber is never called.
             for (int i = 0; i < goodsRespectively.Length; i++)
             {
-                if (activeTransportQuest.GetPackage() == goodsRespectively[i])
+                if (activeTransportQuest.GetPackage() == goodsRespectivelyToUser[i])
                 {
                     activeTransportQuest.SetPackageNumber(i);
                     break;
