@@ -103,35 +103,30 @@ public class Stats : MonoBehaviour
 
 	public void RefreshProfitAchievement()
 	{
-		if (!FindGameManager()) return;
 		ShowAchievement(profitAchievementText, gameManager.STRING_STATS_INCOME, overallProfit, PROFIT_LEVELS,
 			gameManager.STRING_STATS_INCOMELVL1, gameManager.STRING_STATS_INCOMELVL2, gameManager.STRING_STATS_INCOMELVL3, gameManager.STRING_STATS_INCOMELVL4);
 	}
 
 	public void RefreshTravelsAchievement()
 	{
-		if (!FindGameManager()) return;
 		ShowAchievement(travelsAchievementText, gameManager.STRING_STATS_TRAVELS, travels, TRAVELS_LEVELS,
 			gameManager.STRING_STATS_TRAVELSLVL1, gameManager.STRING_STATS_TRAVELSLVL2, gameManager.STRING_STATS_TRAVELSLVL3, gameManager.STRING_STATS_TRAVELSLVL4);
 	}
 
 	public void RefreshQuestsAchievement()
 	{
-		if (!FindGameManager()) return;
 		ShowAchievement(questsAchievementText, gameManager.STRING_STATS_QUESTS, questsDone, QUESTS_LEVELS,
 			gameManager.STRING_STATS_QUESTSLVL1, gameManager.STRING_STATS_QUESTSLVL2, gameManager.STRING_STATS_QUESTSLVL3, gameManager.STRING_STATS_QUESTSLVL4);
 	}
 
 	public void RefreshFightsWonAchievement()
 	{
-		if (!FindGameManager()) return;
 		ShowAchievement(fightsWonAchievementText, gameManager.STRING_STATS_FIGHTSWON, fightsWon, FIGHTSWON_LEVELS,
 			gameManager.STRING_STATS_FIGHTSWONLVL1, gameManager.STRING_STATS_FIGHTSWONLVL2, gameManager.STRING_STATS_FIGHTSWONLVL3, gameManager.STRING_STATS_FIGHTSWONLVL4);
 	}
 
 	public void RefreshFightsLostAchievement()
 	{
-		if (!FindGameManager()) return;
 		ShowAchievement(fightsLostAchievementText, gameManager.STRING_STATS_FIGHTSLOST, fightsLost, FIGHTSLOST_LEVELS,
 			gameManager.STRING_STATS_FIGHTSLOSTLVL1, gameManager.STRING_STATS_FIGHTSLOSTLVL2, gameManager.STRING_STATS_FIGHTSLOSTLVL3, gameManager.STRING_STATS_FIGHTSLOSTLVL4);
 	}
@@ -145,14 +140,6 @@ public class Stats : MonoBehaviour
 			if (value >= bounds[i]) level = i;
 		}
 		text.text = string.Format("{0}: {1} - {2}", label, value, levelTexts[level]);
-	}
-
-	// Awake may run before GameManager is added (an AddComponent outside a scene load), so it is
-	// looked up again when missing.
-	private bool FindGameManager()
-	{
-		if (gameManager == null) gameManager = GetComponent<GameManager>();
-		return gameManager != null;
 	}
 
 	#endregion
