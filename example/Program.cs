@@ -137,6 +137,8 @@ public static class Program
         foreach (KeyValuePair<GameObject, bool> pair in shown)
             if (pair.Key != null && pair.Key.activeSelf != pair.Value)
                 Console.WriteLine((pair.Value ? "-" : "+") + PathOf(pair.Key.transform));
+        foreach (GameObject go in GameObject.FindObjectsOfType<GameObject>(true))
+            if (!shown.ContainsKey(go) && go.activeSelf && SceneManager.GetActiveScene().buildIndex == scene) Console.WriteLine("+" + PathOf(go.transform));
         foreach (string line in HostLog.Drain()) Console.WriteLine(line);
     }
 

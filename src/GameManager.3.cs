@@ -360,7 +360,7 @@ public partial class GameManager : MonoBehaviour
 			to = actualTownTransform.position;
 			
 			//If it's done...
-			if (travelSlider.value <= 0.005)
+			if (travelSlider.value <= 0)
 			{
 				DoneTravelling();
 			}

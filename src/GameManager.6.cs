@@ -384,6 +384,7 @@ public partial class GameManager : MonoBehaviour {
         // Up to 3 mercenaries are offered with a banner shown, up to 4 without; zero is possible.
         if (ShowingBanner) mercenariesAvaiableHighest = UnityEngine.Random.Range(0, 4);
         else mercenariesAvaiableHighest = UnityEngine.Random.Range(0, 5);
+        foreach (GameObject offer in mercenariesToHire) offer.SetActive(false);
         for (int i = 1; i <= mercenariesAvaiableHighest; i++) {
             mercenariesToHire[i - 1].SetActive(true);
             // Each stat is rolled from 0 to 4 inclusive.
