@@ -56,7 +56,7 @@ public class SfxManager : MonoBehaviour
 
     public void StopBattleLoopClip()
     {
-        if (!AudioManager.instance.IsSoundMuted())
+        if (battleLoopAudioSource != null)
         {
             battleLoopAudioSource.Stop();
         }

@@ -35,7 +35,9 @@ namespace UnityEngine
         private float position;
         private float startedAt;
 
-        public AudioClip clip { get; set; }
+        private AudioClip current;
+        /// <summary>Another clip stops the source, as in the engine; Play starts the new one.</summary>
+        public AudioClip clip { get { return current; } set { if (value != current) Stop(); current = value; } }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
