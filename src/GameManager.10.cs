@@ -229,8 +229,9 @@ public partial class GameManager : MonoBehaviour
     public void SkipFightA5()
     {
         // This stops every coroutine on this behaviour, not only FightSteps, before the stored
-        // result is applied.
+        // result is applied; a notification cut short is ended too.
         StopAllCoroutines();
+        showAchNotification = false;
         this.FightResultA5(this.tmp_winState);
     }
 
@@ -899,6 +900,7 @@ public partial class GameManager : MonoBehaviour
     public void RejectRewardedAdQuest()
     {
         Time.timeScale = 1;
+        questAd = false;
         adQuestPanel.SetActive(false);
     }
 

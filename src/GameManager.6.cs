@@ -399,11 +399,11 @@ public partial class GameManager : MonoBehaviour {
 
     private void GenerateRandomQuests() {
         string origin = string.Empty;string target = string.Empty;
-        // Rerolls until the origin differs from the current town and from the target.
+        // Rerolls until the origin and the target differ from the current town and from each other.
         do {
             origin = townNames[UnityEngine.Random.Range(0, TOWNS_NUMBER)];
             target = townNames[UnityEngine.Random.Range(0, TOWNS_NUMBER)];
-        } while (origin == actualTownToUser || origin == target);
+        } while (origin == actualTownToUser || target == actualTownToUser || origin == target);
         // The package is drawn only from unlocked merchandises; reward is 100–300 in steps of 10
         // times unlocked count.
         qt = new TransportQuest(origin, goodsRespectivelyToUser[UnityEngine.Random.Range(0, unlockedMerchandises)], UnityEngine.Random.Range(10, 31) * 10 * unlockedMerchandises);

@@ -712,8 +712,10 @@ public partial class GameManager : MonoBehaviour
 
     public void SkipFightA3()
     {
-        // This stops every coroutine on this GameManager, not just the fight animation.
+        // This stops every coroutine on this GameManager, not just the fight animation; a
+        // notification cut short is ended too.
         this.StopAllCoroutines();
+        this.showAchNotification = false;
         this.FightResultA3(tmp_winState);
     }
 
