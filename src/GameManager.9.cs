@@ -723,7 +723,7 @@ public partial class GameManager : MonoBehaviour
     {
         // Each step runs one round, waits half a second, then starts a new coroutine for the next
         // round instead of looping.
-        if (ownHealth > 0 && enemyHealth > 0)
+        if (ownHealth > 0 && enemyHealth > 0 && (ownAttack - enemyDefense > 0 || enemyAttack - ownDefense > 0))
         {
             Transform third = travelPanel.transform.Find("Accident0" + accidentNumber).Find("Third");
             Transform ownHit = third.Find("Own").Find("Image");
