@@ -95,7 +95,10 @@ public static class Program
             Set(gm, panel == "itemsPanel" ? "UIItemsSlots" : "UIItemsSlotsBanner", Enumerable.Range(1, 10).Select(i => Get<GameObject>(gm, panel).transform.Find("Item" + i).gameObject).ToArray());
         Get<Image>(gm, "actualCaravanImage").sprite = new Sprite("caravan1");
         Get<Text>(gm, "goldText").transform.SetParent(Child(root, "GoldBar").transform);
-        Get<GameObject>(gm, "travelPanel").AddComponent<Slider>().onValueChanged.AddListener(value => gm.OnSliderValueChanged());
+        GameObject travel = Get<GameObject>(gm, "travelPanel");
+        travel.AddComponent<Slider>().onValueChanged.AddListener(value => gm.OnSliderValueChanged());
+        // Each encounter opens on its question step.
+        for (int i = 1; i <= 5; i++) Child(travel.transform.Find("Accident0" + i).gameObject, "First");
     }
 
     static GameObject Child(GameObject parent, string name)
