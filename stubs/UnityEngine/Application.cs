@@ -26,9 +26,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None,
-        Escape,
-        Return,
-        Space
+        Escape
     }
 
     public static class Application

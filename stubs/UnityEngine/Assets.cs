@@ -88,10 +88,8 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            this.url = url;
         }
 
-        public string url { get; }
         public string error => null;
     }
 }

@@ -57,7 +57,6 @@ namespace UnityEngine
         internal readonly IEnumerator routine;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal float wait;
-        internal Coroutine waitingFor;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -68,7 +67,7 @@ namespace UnityEngine
         }
 
         /// <summary>Runs the routine up to its next yield: null (or anything else) waits a frame,
-        /// WaitForSeconds waits scaled time, an IEnumerator runs nested, a Coroutine is waited for.</summary>
+        /// WaitForSeconds waits scaled time, an IEnumerator runs nested.</summary>
         internal void Step()
         {
             while (!done)
@@ -106,18 +105,12 @@ namespace UnityEngine
                     stack.Push(nested);
                     continue;
                 }
-                waitingFor = current as Coroutine;
                 return;
             }
         }
 
         internal void Frame()
         {
-            if (waitingFor != null)
-            {
-                if (!waitingFor.done) return;
-                waitingFor = null;
-            }
             if (wait > 0f)
             {
                 wait -= Time.deltaTime;

@@ -2,9 +2,7 @@
 // headless version with only the members the game calls. No scene files exist here, so Find and
 // GetComponent make what a scene would have held (see the rules in the README).
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -218,7 +216,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         private Transform parentTransform;
@@ -279,11 +277,6 @@ namespace UnityEngine
         public Transform FindChild(string name)
         {
             return Find(name);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToArray().GetEnumerator();
         }
     }
 

@@ -85,11 +85,6 @@ namespace UnityEngine
             Values.strings.Remove(key);
         }
 
-        public static void DeleteAll()
-        {
-            store = new Store();
-        }
-
         public static void Save()
         {
             File.WriteAllText(file, JsonSerializer.Serialize(Values));

@@ -35,11 +35,6 @@ namespace UnityEngine
             if (distance <= maxDistanceDelta || distance == 0f) return target;
             return current + toTarget * (maxDistanceDelta / distance);
         }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ", " + z.ToString("0.00") + ")";
-        }
     }
 
     public struct Color
