@@ -18,6 +18,8 @@ public partial class GameManager : MonoBehaviour
         // be re-priced or replaced.
         if (travelPanel.gameObject.activeSelf)
             return;
+        // Each town's cost is counted from zero, even when a tab hid the last town's info.
+        travelCosts = 0;
         RefreshMapPrices(townImg.name);
         Transform cl = mapPanel.transform.FindChild(ShowingBanner ? townImg.name + "InfoBanner" : townImg.name + "Info").FindChild("ScrollView").FindChild("ScrollRect");
         // The first four children of ScrollRect are not ware entries. Ware rows start at child
@@ -129,8 +131,8 @@ public partial class GameManager : MonoBehaviour
                         // Travel cost is the sum of the rounded wages plus ceil(distance) * 3 *
                         // (party size + 1), where the extra 1 is the caravan itself. For example,
                         // distance 12.3 with wages 5 and 7.6 gives 5 + 8 = 13, plus 13 * 3 * 3 =
-                        // 117, for a total of 130. The value is added onto travelCosts rather than
-                        // assigned, so it relies on CloseTownInfo resetting it to 0.
+                        // 117, for a total of 130. The value is added onto travelCosts, which
+                        // TownClick has set to 0 above.
                         travelCosts += Mathf.CeilToInt(travellingDistance) * 3 * (brings + 1);
                         townPanel.transform.FindChild("Info5").gameObject.GetComponent<Text>().text = string.Format(STRING_TOWNPANEL_COSTS, travelCosts);
                     }
@@ -192,8 +194,7 @@ public partial class GameManager : MonoBehaviour
             }
         }
 
-        // TownClick accumulates into travelCosts, so it is reset here. The next town shown then
-        // starts its cost from zero.
+        // Closing the town info leaves no cost behind; TownClick counts each town's cost afresh.
         travelCosts = 0;
     }
     public void TravelTo(string destinationName)

@@ -325,6 +325,12 @@ public class IslandTradeTravelTests : GameTest
             Assert.Equal("Travel cost: " + 3 * days + " gold", panel.Find("Info5").GetComponent<Text>().text);
             gm.CloseTownInfo(Town("Town" + n));
         }
+        gm.TownClick(Town("Town3"));
+        gm.TavernPanel();
+        gm.TavernPanel();
+        gm.TownClick(Town("Town3"));
+        Assert.Equal("Travel cost: 12 gold", Named("Town3InfoBanner").transform.Find("Info5").GetComponent<Text>().text);
+        gm.CloseTownInfo(Town("Town3"));
 
         SetField(gm, "gold", 32);
         gm.TownClick(Town("Town11"));
