@@ -282,8 +282,8 @@ public partial class GameManager : MonoBehaviour
     {
         bool isIllegalFound = false;
         int illegalGoodsFound = 0;
-        // Inspection confiscates every owned unit of each illegal good and keeps cargo in step,
-        // just as a lost fight does.
+        // Inspection confiscates every owned unit of each illegal good and keeps cargo and the
+        // shown Owned counts in step, just as a lost fight does.
         for (int i = 0; i < this.actualTownGoods.Length; i++)
         {
             if (this.actualTownGoods[i].IsIllegal() && this.ownedGoods[i] > 0)
@@ -295,6 +295,7 @@ public partial class GameManager : MonoBehaviour
         }
         cargo -= illegalGoodsFound;
         this.RefreshCargo();
+        this.RefreshOwned();
         Transform tmpTransform = this.travelPanel.transform.FindChild("Accident05");
         if (isIllegalFound)
         {

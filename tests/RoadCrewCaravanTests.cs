@@ -166,6 +166,7 @@ public class RoadCrewCaravanTests : GameTest
         gm.LetA5();
         Assert.Equal(T("TRAVEL_GUARDS_FOUNDILLEGAL"), Said(5));
         Assert.Equal("10/30", Shown("CargoText"));
+        Assert.Equal("0", Named("MarketplacePanel").transform.Find("ScrollViewBanner/ScrollPanel/" + GameManager.goodsRespectively[9] + "/Owned").GetComponent<Text>().text);
         gm.CloseA5();
         Arrive();
 
