@@ -199,12 +199,12 @@ public partial class GameManager : MonoBehaviour
             // Without this break the loop would never end when neither side can deal damage, since
             // neither HP would drop.
             if (partyAttack - enemiesDefense <= 0 && enemiesAttack - partyDefense <= 0) break;
-            enemiesHP -= (partyAttack - enemiesDefense) > 0 ? partyAttack - enemiesDefense : 0;
-            partyHP -= (enemiesAttack - partyDefense) > 0 ? enemiesAttack - partyDefense : 0;
+            partyHP -= (partyAttack - enemiesDefense) > 0 ? partyAttack - enemiesDefense : 0;
+            enemiesHP -= (enemiesAttack - partyDefense) > 0 ? enemiesAttack - partyDefense : 0;
         }
         // The outcome is worked out here in full before the animation starts, so SkipFightA5 can
         // show it at once without replaying the rounds.
-        if (enemiesHP <= 0)
+        if (partyHP <= 0)
             this.tmp_winState = true;
         else
             this.tmp_winState = false;
