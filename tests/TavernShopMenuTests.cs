@@ -337,7 +337,7 @@ public class TavernShopMenuTests : GameTest
         gm.ShowRatePanel();
         HostLog.Drain();
         gm.Rate();
-        Assert.Contains("open URL https://play.google.com/store/apps/details?id=com.zentanex.pockettrader", HostLog.Drain());
+        Assert.Contains("open URL " + Field<string>(gm, "appstoreLink"), HostLog.Drain());
         Assert.False(On("RatePanel"));
         Assert.Equal("true", PlayerPrefs.GetString("GameRated"));
     }
