@@ -22,6 +22,8 @@ public static class Program
             line = line.Trim();
             if (line.Length > 0 && !line.StartsWith("#")) Run(() => Command(line));
         }
+        // A phone's app goes to the background before it is closed, so the game saves.
+        if (!Application.quitRequested) Engine.Pause(false);
         PlayerPrefs.Save();
     }
 
@@ -141,7 +143,7 @@ public static class Program
             if (pair.Key != null && pair.Key.activeSelf != pair.Value)
                 Console.WriteLine((pair.Value ? "-" : "+") + PathOf(pair.Key.transform));
         foreach (GameObject go in GameObject.FindObjectsOfType<GameObject>(true))
-            if (!shown.ContainsKey(go) && go.activeSelf && SceneManager.GetActiveScene().buildIndex == scene) Console.WriteLine("+" + PathOf(go.transform));
+            if (!shown.ContainsKey(go) && go.activeSelf) Console.WriteLine("+" + PathOf(go.transform));
         foreach (string line in HostLog.Drain()) Console.WriteLine(line);
     }
 
@@ -167,7 +169,24 @@ public static class Program
         MethodInfo method = target.GetType().GetMethods().FirstOrDefault(m => m.Name == call[1] && m.GetParameters().Length == (arg == null ? 0 : 1));
         if (method == null) throw new ArgumentException("no button " + words[0] + (arg == null ? "" : " taking one argument"));
         object[] args = arg == null ? new object[0] : new[] { Argument(method.GetParameters()[0].ParameterType, arg) };
-        method.Invoke(target, args);
+        Selectable button = ButtonOf(target, call[1], arg);
+        if (call[1].StartsWith("IAP_") && call[1].EndsWith("_Answer")) Console.WriteLine("refused: " + words[0] + " is the store's answer to a purchase; only the store calls it");
+        else if (button != null && !button.interactable) Console.WriteLine("refused: the button for " + line + " is not interactable (locked)");
+        else method.Invoke(target, args);
+    }
+
+    /// <summary>The button a press comes from, where the game makes it non-interactable.</summary>
+    static Selectable ButtonOf(MonoBehaviour target, string method, string arg)
+    {
+        switch (method)
+        {
+            case "LoadIsland": return Get<Button[]>(target, "islands")[int.Parse(arg) - 1];
+            case "AcceptQT": return Get<GameObject>(target, "tavernPanel").transform.Find("Innkeeper/Transport/Button").GetComponent<Button>();
+            case "AcceptQS": return Get<GameObject>(target, "tavernPanel").transform.Find("Innkeeper/Search/Button").GetComponent<Button>();
+            case "Items": return Get<Button>(target, "items");
+            case "EnchantedItems": return Get<Button>(target, "enchantedItems");
+        }
+        return null;
     }
 
     static object Argument(Type type, string arg)

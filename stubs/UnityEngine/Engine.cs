@@ -101,13 +101,13 @@ namespace UnityEngine
             pressed.Add(key);
         }
 
-        /// <summary>The app goes to the background and comes back.</summary>
-        public static void Pause()
+        /// <summary>The app goes to the background and, unless it is being closed, comes back.</summary>
+        public static void Pause(bool comeBack = true)
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 if (!mb.destroyed) Call(mb, "OnApplicationPause", true);
             foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (!mb.destroyed) Call(mb, "OnApplicationPause", false);
+                if (!mb.destroyed && comeBack) Call(mb, "OnApplicationPause", false);
         }
 
         /// <summary>Ends every object, persistent ones too, and resets time: a fresh start.</summary>
