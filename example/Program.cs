@@ -171,7 +171,7 @@ public static class Program
         object[] args = arg == null ? new object[0] : new[] { Argument(method.GetParameters()[0].ParameterType, arg) };
         Selectable button = ButtonOf(target, call[1], arg);
         if (call[1].StartsWith("IAP_") && call[1].EndsWith("_Answer")) Console.WriteLine("refused: " + words[0] + " is the store's answer to a purchase; only the store calls it");
-        else if (button != null && !button.interactable) Console.WriteLine("refused: the button for " + line + " is not interactable (locked)");
+        else if (button != null && !button.interactable) Console.WriteLine("refused: the button for " + line + " is not interactable");
         else method.Invoke(target, args);
     }
 
