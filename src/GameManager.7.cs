@@ -171,7 +171,9 @@ public partial class GameManager : MonoBehaviour
         targetText.text += messege[counter];
         counter++;
         yield return new WaitForSeconds(speed);
-        if (!targetText.text.Equals(messege)) StartCoroutine(AutoTypeText(messege, counter, targetText, speed));
+        // Types on only while the text is what it has typed so far, so a skip, a close or the
+        // tutorial opened again ends this typing.
+        if (counter < messege.Length && targetText.text.Length == counter) StartCoroutine(AutoTypeText(messege, counter, targetText, speed));
     }
 
     private IEnumerator CheckInternetConnection()

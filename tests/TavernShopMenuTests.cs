@@ -375,6 +375,21 @@ public class TavernShopMenuTests : GameTest
             Assert.True(PlayerPrefs.HasKey(panel + "Tutorial"));
             Press(gm, panel + "Panel");
         }
+
+        // Left while still typing and opened again, a tutorial types out once, from the start.
+        gm.MapTutorial();
+        Engine.Wait(0.1f);
+        gm.NextMapTutorial();
+        gm.CloseMapTutorial();
+        gm.MapTutorial();
+        gm.TavernPanel();
+        gm.TavernTutorial();
+        Engine.Wait(0.1f);
+        gm.CloseTavernTutorial();
+        gm.TavernTutorial();
+        Engine.Wait(15f);
+        Assert.Equal(Field<string>(gm, "STRING_TUTORIAL_MAP"), map.text);
+        Assert.Equal(Field<string>(gm, "STRING_TUTORIAL_TAVERN"), At("TavernPanel/TutorialPanel").GetComponentInChildren<Text>().text);
     }
 
     [Fact]
