@@ -92,7 +92,7 @@ public class AudioManager : MonoBehaviour
             musicAudioSource.volume = 0f;
             return;
         }
-
+        musicAudioSource.Stop();
     }
 
     public void MuteSound(bool value)

@@ -208,6 +208,7 @@ public class MenuServiceTests : GameTest
         title.MuteMusic();
         title.MuteSound();
         title.PlayButtonSound();
+        SfxManager.Instance.PlayBattleLoop();
         Assert.Equal(new[] { "sound: pause mainThemeMusic" }, Frame());
         Assert.Equal(0.5f, Field<Image>(title, "musicButton").color.a);
         Assert.Equal(0.5f, Field<Image>(title, "soundButton").color.a);
@@ -232,9 +233,11 @@ public class MenuServiceTests : GameTest
         Assert.Equal(new[] { "sound: play mainThemeMusic (loop) volume 0.5 pitch 1" }, Frame());
         Assert.Equal(1f, Field<Image>(menu, "musicButton").color.a);
 
-        // A battle loop started with sound on and ended after muting is stopped.
+        // A battle loop asked for while muted never started; one started with sound on and ended
+        // after muting is stopped.
         menu.MuteSound();
         Assert.Equal(1f, Field<Image>(menu, "soundButton").color.a);
+        SfxManager.Instance.StopBattleLoopClip();
         SfxManager.Instance.PlayBattleLoop();
         menu.MuteSound();
         menu.Resume();
@@ -242,6 +245,8 @@ public class MenuServiceTests : GameTest
         SfxManager.Instance.StopBattleLoopClip();
         SfxManager.Instance.PlayGUIError();
         Assert.Equal(new[] { "sound: stop battleLoop" }, Frame());
+        AudioManager.instance.StopMusic();
+        Assert.Equal(new[] { "sound: stop mainThemeMusic" }, Frame());
     }
 
     [Fact]
