@@ -34,6 +34,7 @@ public class AdMobBanner : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        if (instance != this) return;
         // Only the key's presence marks ad removal as bought. If it is present, no banner is ever
         // created.
         if (!PlayerPrefs.HasKey("ProductBoughtRemoveBanner"))
@@ -67,11 +68,12 @@ public class AdMobBanner : MonoBehaviour
 
     public void ShowBanner()
     {
-        // Showing means loading the stored request again, and only if a banner was created at
-        // start.
+        // Showing loads the stored request again and shows the banner, only if a banner was
+        // created at start.
         if (bannerView != null && !PlayerPrefs.HasKey("ProductBoughtRemoveBanner"))
         {
             bannerView.LoadAd(request);
+            bannerView.Show();
         }
     }
 

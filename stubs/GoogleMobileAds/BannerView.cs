@@ -1,6 +1,6 @@
 // Stand-in for GoogleMobileAds.Api.BannerView: a plain stand-in for a banner service, not rebuilt.
-// LoadAd shows the banner and Hide hides it; each change is told to the host, and IsShown / Last let
-// a test read the state.
+// LoadAd and Show show the banner and Hide hides it; each change is told to the host, and IsShown /
+// Last let a test read the state.
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -18,6 +18,11 @@ namespace GoogleMobileAds.Api
         }
 
         public void LoadAd(AdRequest request)
+        {
+            SetShown(true);
+        }
+
+        public void Show()
         {
             SetShown(true);
         }
