@@ -13,6 +13,7 @@ public class AudioSourcePoolManager : MonoBehaviour
         if (Instance != null && Instance != this)
         {
             Destroy(gameObject);
+            return;
         }
         Instance = this;
         StartPool();
