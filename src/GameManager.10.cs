@@ -172,7 +172,7 @@ public partial class GameManager : MonoBehaviour
         SfxManager.Instance.PlayBattleLoop();
         for (int i = 0; i < this.enemies.Length; i++)
         {
-            this.enemies[i] = new Mercenary(UnityEngine.Random.Range(1, 5), UnityEngine.Random.Range(0, 5), UnityEngine.Random.Range(0, 5), this.names[UnityEngine.Random.Range(0, this.names.Length - 1)], false);
+            this.enemies[i] = new Mercenary(UnityEngine.Random.Range(1, 5), UnityEngine.Random.Range(0, 5), UnityEngine.Random.Range(0, 5), this.names[UnityEngine.Random.Range(0, this.names.Length)], false);
         }
 
         float enemiesAttack = 0;

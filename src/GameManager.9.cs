@@ -527,7 +527,7 @@ public partial class GameManager : MonoBehaviour
             {
                 if (this.crewLimit - number > 0)
                 {
-                    Mercenary hiredStranger = new Mercenary(UnityEngine.Random.Range(1, 5), UnityEngine.Random.Range(1, 5), UnityEngine.Random.Range(1, 5), names[UnityEngine.Random.Range(0, names.Length - 1)], false);
+                    Mercenary hiredStranger = new Mercenary(UnityEngine.Random.Range(1, 5), UnityEngine.Random.Range(1, 5), UnityEngine.Random.Range(1, 5), names[UnityEngine.Random.Range(0, names.Length)], false);
                     HireStranger(hiredStranger);
 
                     this.RefreshMercenaries();
@@ -647,7 +647,7 @@ public partial class GameManager : MonoBehaviour
         {
             // This fills the array sized when the encounter opened, so its length (1 to 4) is the
             // number of bandits.
-            enemies[i] = new Mercenary(UnityEngine.Random.Range(1, 5), UnityEngine.Random.Range(0, 5), UnityEngine.Random.Range(0, 5), names[UnityEngine.Random.Range(0, names.Length - 1)], false);
+            enemies[i] = new Mercenary(UnityEngine.Random.Range(1, 5), UnityEngine.Random.Range(0, 5), UnityEngine.Random.Range(0, 5), names[UnityEngine.Random.Range(0, names.Length)], false);
         }
         float enemyThreat = 0;
         float enemyDefense = 0;
