@@ -34,7 +34,10 @@ public class AdMobBanner : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        if (instance != this) return;
+        if (instance != this)
+        {
+            return;
+        }
         // Only the key's presence marks ad removal as bought. If it is present, no banner is ever
         // created.
         if (!PlayerPrefs.HasKey("ProductBoughtRemoveBanner"))
