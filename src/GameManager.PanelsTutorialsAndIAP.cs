@@ -166,14 +166,14 @@ public partial class GameManager : MonoBehaviour
         g.SetActive(false);
     }
 
-    private IEnumerator AutoTypeText(string messege, int counter, Text targetText, float speed)
+    private IEnumerator AutoTypeText(string message, int counter, Text targetText, float speed)
     {
-        targetText.text += messege[counter];
+        targetText.text += message[counter];
         counter++;
         yield return new WaitForSeconds(speed);
         // Types on only while the text is what it has typed so far, so a skip, a close or the
         // tutorial opened again ends this typing.
-        if (counter < messege.Length && targetText.text.Length == counter) StartCoroutine(AutoTypeText(messege, counter, targetText, speed));
+        if (counter < message.Length && targetText.text.Length == counter) StartCoroutine(AutoTypeText(message, counter, targetText, speed));
     }
 
     private IEnumerator CheckInternetConnection()
@@ -190,8 +190,8 @@ public partial class GameManager : MonoBehaviour
             }
             else 
             {
-                float end = (Time.fixedTime - start);
-                if (end < 15) yield return new WaitForSeconds(15-end);
+                float elapsed = (Time.fixedTime - start);
+                if (elapsed < 15) yield return new WaitForSeconds(15-elapsed);
             }
         }
         

@@ -239,7 +239,7 @@ public partial class GameManager : MonoBehaviour
         {
             return modifier;
         }
-        public ToModify WhatToNodify()
+        public ToModify WhatToModify()
         {
             return toModify;
         }

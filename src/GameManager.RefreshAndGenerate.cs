@@ -21,7 +21,7 @@ public partial class GameManager : MonoBehaviour {
         float itemModifier = 0f;
         for (int i = 0; i < ownedItems.Length; i++) {
             if (ownedItems[i] != null) {
-                if (ownedItems[i].WhatToNodify() == Item.ToModify.CaravanSpeed) itemModifier += ownedItems[i].GetModifier();
+                if (ownedItems[i].WhatToModify() == Item.ToModify.CaravanSpeed) itemModifier += ownedItems[i].GetModifier();
             }
         }
         string speedText = string.Empty;
@@ -46,8 +46,8 @@ public partial class GameManager : MonoBehaviour {
         partyAttack = 0f;partyDefense = 0f;
         float itemAttack = 0f, itemDefense = 0f;
         for (int i = 0; i < ownedItems.Length; i++) {
-            if (ownedItems[i] != null) if (ownedItems[i].WhatToNodify() == Item.ToModify.PartyAttack) itemAttack += ownedItems[i].GetModifier();
-            if (ownedItems[i] != null) if (ownedItems[i].WhatToNodify() == Item.ToModify.PartyDefense) itemDefense += ownedItems[i].GetModifier();
+            if (ownedItems[i] != null) if (ownedItems[i].WhatToModify() == Item.ToModify.PartyAttack) itemAttack += ownedItems[i].GetModifier();
+            if (ownedItems[i] != null) if (ownedItems[i].WhatToModify() == Item.ToModify.PartyDefense) itemDefense += ownedItems[i].GetModifier();
         }
         for (int i = 0; i < ownedMercenaries.Length; i++) {
             if (ownedMercenaries[i] != null) {
@@ -81,7 +81,7 @@ public partial class GameManager : MonoBehaviour {
             float itemChanceToFlee = 0f;
             for (int i = 0; i < ownedItems.Length; i++) {
                 if (ownedItems[i] != null) {
-                    if (ownedItems[i].WhatToNodify() == Item.ToModify.ChanceToFlee) itemChanceToFlee += ownedItems[i].GetModifier();
+                    if (ownedItems[i].WhatToModify() == Item.ToModify.ChanceToFlee) itemChanceToFlee += ownedItems[i].GetModifier();
                 }
             }
             chanceToFlee += itemChanceToFlee;
@@ -380,12 +380,12 @@ public partial class GameManager : MonoBehaviour {
     }
 
     private void GenerateRandomMercenaries() {
-        int mercenariesAvaiableHighest = 0;
+        int mercenariesAvailableHighest = 0;
         // Up to 3 mercenaries are offered with a banner shown, up to 4 without; zero is possible.
-        if (ShowingBanner) mercenariesAvaiableHighest = UnityEngine.Random.Range(0, 4);
-        else mercenariesAvaiableHighest = UnityEngine.Random.Range(0, 5);
+        if (ShowingBanner) mercenariesAvailableHighest = UnityEngine.Random.Range(0, 4);
+        else mercenariesAvailableHighest = UnityEngine.Random.Range(0, 5);
         foreach (GameObject offer in mercenariesToHire) offer.SetActive(false);
-        for (int i = 1; i <= mercenariesAvaiableHighest; i++) {
+        for (int i = 1; i <= mercenariesAvailableHighest; i++) {
             mercenariesToHire[i - 1].SetActive(true);
             // Each stat is rolled from 0 to 4 inclusive.
             mercenaries[i - 1] = new Mercenary(UnityEngine.Random.Range(0, 5), UnityEngine.Random.Range(0, 5), UnityEngine.Random.Range(0, 5), names[UnityEngine.Random.Range(0, names.Length)], false);
@@ -429,13 +429,13 @@ public partial class GameManager : MonoBehaviour {
         // Accident count depends on the day count rounded up: up to 5 days rolls 0–2, 6–10 days
         // 0–4, over 10 days 2–4 (Random.Range int upper bound is exclusive). accidents[] must hold
         // at least 4 entries.
-        if (Mathf.CeilToInt(travellingDistance) <= 5) accident = UnityEngine.Random.Range(0, 3);
-        else if (Mathf.CeilToInt(travellingDistance) > 5 && Mathf.CeilToInt(travellingDistance) <= 10) accident = UnityEngine.Random.Range(0, 5);
-        else if (Mathf.CeilToInt(travellingDistance) > 10) accident = UnityEngine.Random.Range(2, 5);
+        if (Mathf.CeilToInt(travellingDistance) <= 5) accidentCount = UnityEngine.Random.Range(0, 3);
+        else if (Mathf.CeilToInt(travellingDistance) > 5 && Mathf.CeilToInt(travellingDistance) <= 10) accidentCount = UnityEngine.Random.Range(0, 5);
+        else if (Mathf.CeilToInt(travellingDistance) > 10) accidentCount = UnityEngine.Random.Range(2, 5);
         // The list argument is only the initial capacity; the list starts empty and collects the
         // positions already drawn.
-        List<float> equalityChecking = new List<float>(accident);
-        for (int i = 0; i < accident; i++) {
+        List<float> equalityChecking = new List<float>(accidentCount);
+        for (int i = 0; i < accidentCount; i++) {
             float accidentRNG;
             // Each accident gets a distinct position along the journey, rounded to two decimals in
             // 0.01–0.99, so no two accidents fire at the same slider point. With at most 4 draws
@@ -452,10 +452,10 @@ public partial class GameManager : MonoBehaviour {
         dateStep = 1f / Mathf.Ceil(travellingDistance);
         dayChangeFlags = new bool[Mathf.CeilToInt(travellingDistance)];
         dayChangePoints = new double[Mathf.CeilToInt(travellingDistance)];
-        int u0 = 0;
-        while (u0 < dayChangeFlags.Length) {
-            dayChangePoints[u0] = u0 * dateStep;
-            u0++;
+        int day = 0;
+        while (day < dayChangeFlags.Length) {
+            dayChangePoints[day] = day * dateStep;
+            day++;
         }
     }
 

@@ -156,7 +156,7 @@ public partial class GameManager : MonoBehaviour
         for (int i = 0; i < ownedItems.Length; i++)
         {
             PlayerPrefs.SetString("Item0" + (i + 1) + "Name" + SceneManager.GetActiveScene().buildIndex, ownedItems[i] == null ? string.Empty : ownedItems[i].GetName());
-            PlayerPrefs.SetString("Item0" + (i + 1) + "WhatToModify" + SceneManager.GetActiveScene().buildIndex, ownedItems[i] == null ? string.Empty : ownedItems[i].WhatToNodify().ToString());
+            PlayerPrefs.SetString("Item0" + (i + 1) + "WhatToModify" + SceneManager.GetActiveScene().buildIndex, ownedItems[i] == null ? string.Empty : ownedItems[i].WhatToModify().ToString());
             PlayerPrefs.SetFloat("Item0" + (i + 1) + "Multiplier" + SceneManager.GetActiveScene().buildIndex, ownedItems[i] == null ? 0 : ownedItems[i].GetModifier());
             PlayerPrefs.SetString("Item0" + (i + 1) + "ToModifyLocalized" + SceneManager.GetActiveScene().buildIndex, ownedItems[i] == null ? string.Empty : ownedItems[i].GetToModifyLocalized());
             PlayerPrefs.SetString("Item0" + (i + 1) + "ImageFileName" + SceneManager.GetActiveScene().buildIndex, ownedItems[i] == null ? string.Empty : ownedItems[i].GetImageFileName());

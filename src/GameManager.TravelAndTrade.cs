@@ -21,13 +21,13 @@ public partial class GameManager : MonoBehaviour
         // Each town's cost is counted from zero, even when a tab hid the last town's info.
         travelCosts = 0;
         RefreshMapPrices(townImg.name);
-        Transform cl = mapPanel.transform.FindChild(ShowingBanner ? townImg.name + "InfoBanner" : townImg.name + "Info").FindChild("ScrollView").FindChild("ScrollRect");
+        Transform scrollRect = mapPanel.transform.FindChild(ShowingBanner ? townImg.name + "InfoBanner" : townImg.name + "Info").FindChild("ScrollView").FindChild("ScrollRect");
         // The first four children of ScrollRect are not ware entries. Ware rows start at child
         // index 4, so this array holds childCount - 4 entries. It must have at least 10, because
         // the loop below indexes up to goods[9].
-        GameObject[] goods = new GameObject[cl.childCount - 4];
+        GameObject[] goods = new GameObject[scrollRect.childCount - 4];
         for (int i = 0; i < goods.Length; i++)
-            goods[i] = cl.GetChild(i + 4).gameObject;
+            goods[i] = scrollRect.GetChild(i + 4).gameObject;
 
         // There are always ten ware slots. Slots at or beyond this scene's AVAILABLE_WARES_FOREACH
         // count are shown as unavailable. Lower slots unlock once fictional profit reaches
@@ -273,26 +273,26 @@ public partial class GameManager : MonoBehaviour
         int cargoLimitTxt = 30;
         if (newType != "caravan1")
         {
-            string value = string.Empty;
+            string caravanName = string.Empty;
             switch (newType)
             {
                 case "caravan2":
-                    value = STRING_CARAVAN_NAME2;
+                    caravanName = STRING_CARAVAN_NAME2;
                     crewLimitTxt = STRING_CARAVAN_CREWLIMIT2;
                     cargoLimitTxt = 50;
                     break;
                 case "caravan3":
-                    value = STRING_CARAVAN_NAME3;
+                    caravanName = STRING_CARAVAN_NAME3;
                     crewLimitTxt = STRING_CARAVAN_CREWLIMIT3;
                     cargoLimitTxt = 100;
                     break;
                 case "caravan4":
-                    value = STRING_CARAVAN_NAME4;
+                    caravanName = STRING_CARAVAN_NAME4;
                     crewLimitTxt = STRING_CARAVAN_CREWLIMIT4;
                     cargoLimitTxt = 200;
                     break;
                 case "caravan5":
-                    value = STRING_CARAVAN_NAME5;
+                    caravanName = STRING_CARAVAN_NAME5;
                     crewLimitTxt = STRING_CARAVAN_CREWLIMIT5;
                     cargoLimitTxt = 350;
                     break;
@@ -301,7 +301,7 @@ public partial class GameManager : MonoBehaviour
             Transform buyCaravanPanel = caravanPanel.transform.FindChild("BuyCaravanPanel" + newType.Substring(newType.Length - 1, 1));
             // The price index is the type digit minus 2, so "caravan2" reads CARAVAN_PRICES[0] and
             // "caravan5" reads CARAVAN_PRICES[3].
-            buyCaravanPanel.FindChild("Q").gameObject.GetComponent<Text>().text = string.Format(STRING_CARAVAN_BUYQUESTION, value, CARAVAN_PRICES[System.Convert.ToInt16(newType.Substring(newType.Length - 1, 1)) - 2]);
+            buyCaravanPanel.FindChild("Q").gameObject.GetComponent<Text>().text = string.Format(STRING_CARAVAN_BUYQUESTION, caravanName, CARAVAN_PRICES[System.Convert.ToInt16(newType.Substring(newType.Length - 1, 1)) - 2]);
             buyCaravanPanel.gameObject.SetActive(true);
         }
         Sprite nextImage = Resources.Load(newType, typeof(Sprite)) as Sprite;
@@ -338,35 +338,35 @@ public partial class GameManager : MonoBehaviour
         }
         caravanPanel.transform.FindChild("BuyCaravanPanel" + qPanelNumber).gameObject.SetActive(false);
         caravanPanel.transform.FindChild("ChangeCaravanPanel").gameObject.SetActive(true);
-        Transform CaravanPanel = caravanPanel.transform.FindChild("ChangeCaravanPanel");
+        Transform changeCaravanPanel = caravanPanel.transform.FindChild("ChangeCaravanPanel");
         // Buying level N hides the change buttons for Type02 up to TypeN, and sets crewLimit to N
         // - 1. Level 2 allows 1 mercenary and level 5 allows 4.
         switch (qPanelNumber)
         {
             case 2:
                 actualCaravanName.text = STRING_CARAVAN_NAME2;
-                CaravanPanel.transform.FindChild("Type02").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
+                changeCaravanPanel.transform.FindChild("Type02").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
                 crewLimit = 1;
                 break;
             case 3:
                 actualCaravanName.text = STRING_CARAVAN_NAME3;
-                CaravanPanel.transform.FindChild("Type02").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
-                CaravanPanel.transform.FindChild("Type03").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
+                changeCaravanPanel.transform.FindChild("Type02").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
+                changeCaravanPanel.transform.FindChild("Type03").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
                 crewLimit = 2;
                 break;
             case 4:
                 actualCaravanName.text = STRING_CARAVAN_NAME4;
-                CaravanPanel.transform.FindChild("Type02").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
-                CaravanPanel.transform.FindChild("Type03").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
-                CaravanPanel.transform.FindChild("Type04").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
+                changeCaravanPanel.transform.FindChild("Type02").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
+                changeCaravanPanel.transform.FindChild("Type03").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
+                changeCaravanPanel.transform.FindChild("Type04").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
                 crewLimit = 3;
                 break;
             case 5:
                 actualCaravanName.text = STRING_CARAVAN_NAME5;
-                CaravanPanel.transform.FindChild("Type02").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
-                CaravanPanel.transform.FindChild("Type03").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
-                CaravanPanel.transform.FindChild("Type04").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
-                CaravanPanel.transform.FindChild("Type05").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
+                changeCaravanPanel.transform.FindChild("Type02").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
+                changeCaravanPanel.transform.FindChild("Type03").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
+                changeCaravanPanel.transform.FindChild("Type04").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
+                changeCaravanPanel.transform.FindChild("Type05").transform.FindChild("ChangeToButton").gameObject.SetActive(false);
                 crewLimit = 4;
                 break;
         }
@@ -415,16 +415,16 @@ public partial class GameManager : MonoBehaviour
 
     public void MercenaryInfo(GameObject _mercenary)
     {
-        Transform figLeft = mercenariesPanel.transform.FindChild("HireNew").transform.FindChild(_mercenary.name + "Info");
-        figLeft.FindChild("Image").GetComponent<Image>().sprite = Resources.Load("axes", typeof(Sprite)) as Sprite;
+        Transform infoPanel = mercenariesPanel.transform.FindChild("HireNew").transform.FindChild(_mercenary.name + "Info");
+        infoPanel.FindChild("Image").GetComponent<Image>().sprite = Resources.Load("axes", typeof(Sprite)) as Sprite;
         // The mercenary index is the last character of the object name minus 1. Only single-digit
         // suffixes 1 to 9 map correctly.
-        figLeft.FindChild("Name").gameObject.GetComponent<Text>().text = mercenaries[System.Convert.ToInt16(_mercenary.name.Substring(_mercenary.name.Length - 1, 1)) - 1].GetName(); ;
-        figLeft.FindChild("Attack").gameObject.GetComponent<Text>().text = string.Empty + mercenaries[System.Convert.ToInt16(_mercenary.name.Substring(_mercenary.name.Length - 1, 1)) - 1].GetAttack();
-        figLeft.FindChild("Defense").gameObject.GetComponent<Text>().text = string.Empty + mercenaries[System.Convert.ToInt16(_mercenary.name.Substring(_mercenary.name.Length - 1, 1)) - 1].GetDefense();
-        figLeft.FindChild("Travelling").gameObject.GetComponent<Text>().text = string.Empty + mercenaries[System.Convert.ToInt16(_mercenary.name.Substring(_mercenary.name.Length - 1, 1)) - 1].GetTravelling();
-        figLeft.FindChild("Wage").gameObject.GetComponent<Text>().text = string.Empty + mercenaries[System.Convert.ToInt16(_mercenary.name.Substring(_mercenary.name.Length - 1, 1)) - 1].GetWage();
-        figLeft.gameObject.SetActive(true);
+        infoPanel.FindChild("Name").gameObject.GetComponent<Text>().text = mercenaries[System.Convert.ToInt16(_mercenary.name.Substring(_mercenary.name.Length - 1, 1)) - 1].GetName(); ;
+        infoPanel.FindChild("Attack").gameObject.GetComponent<Text>().text = string.Empty + mercenaries[System.Convert.ToInt16(_mercenary.name.Substring(_mercenary.name.Length - 1, 1)) - 1].GetAttack();
+        infoPanel.FindChild("Defense").gameObject.GetComponent<Text>().text = string.Empty + mercenaries[System.Convert.ToInt16(_mercenary.name.Substring(_mercenary.name.Length - 1, 1)) - 1].GetDefense();
+        infoPanel.FindChild("Travelling").gameObject.GetComponent<Text>().text = string.Empty + mercenaries[System.Convert.ToInt16(_mercenary.name.Substring(_mercenary.name.Length - 1, 1)) - 1].GetTravelling();
+        infoPanel.FindChild("Wage").gameObject.GetComponent<Text>().text = string.Empty + mercenaries[System.Convert.ToInt16(_mercenary.name.Substring(_mercenary.name.Length - 1, 1)) - 1].GetWage();
+        infoPanel.gameObject.SetActive(true);
     }
 
     public void OwnedMercenaryInfo(GameObject _mercenary)
@@ -433,14 +433,14 @@ public partial class GameManager : MonoBehaviour
         Mercenary mercenary = ownedMercenaries[System.Convert.ToInt16(_mercenary.name.Substring(_mercenary.name.Length - 1, 1)) - 1];
         if (mercenary != null)
         {
-            Transform figLeft = mercenariesPanel.transform.FindChild("Party").transform.FindChild(_mercenary.name + "Info");
-            figLeft.FindChild("Image").GetComponent<Image>().sprite = Resources.Load("axes", typeof(Sprite)) as Sprite;
-            figLeft.FindChild("Name").gameObject.GetComponent<Text>().text = mercenary.GetName();
-            figLeft.FindChild("Attack").gameObject.GetComponent<Text>().text = string.Empty + mercenary.GetAttack();
-            figLeft.FindChild("Defense").gameObject.GetComponent<Text>().text = string.Empty + mercenary.GetDefense();
-            figLeft.FindChild("Travelling").gameObject.GetComponent<Text>().text = string.Empty + mercenary.GetTravelling();
-            figLeft.FindChild("Wage").gameObject.GetComponent<Text>().text = string.Empty + mercenary.GetWage();
-            figLeft.gameObject.SetActive(true);
+            Transform infoPanel = mercenariesPanel.transform.FindChild("Party").transform.FindChild(_mercenary.name + "Info");
+            infoPanel.FindChild("Image").GetComponent<Image>().sprite = Resources.Load("axes", typeof(Sprite)) as Sprite;
+            infoPanel.FindChild("Name").gameObject.GetComponent<Text>().text = mercenary.GetName();
+            infoPanel.FindChild("Attack").gameObject.GetComponent<Text>().text = string.Empty + mercenary.GetAttack();
+            infoPanel.FindChild("Defense").gameObject.GetComponent<Text>().text = string.Empty + mercenary.GetDefense();
+            infoPanel.FindChild("Travelling").gameObject.GetComponent<Text>().text = string.Empty + mercenary.GetTravelling();
+            infoPanel.FindChild("Wage").gameObject.GetComponent<Text>().text = string.Empty + mercenary.GetWage();
+            infoPanel.gameObject.SetActive(true);
         }
     }
 

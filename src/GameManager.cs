@@ -220,7 +220,7 @@ public partial class GameManager : MonoBehaviour
 	/// </summary>
 	private static readonly int[] NEW_ISLAND_INCOME_MILESTONES = new int[] {50000 , 225000 , 500000 , 850000};
 
-	int accident;
+	int accidentCount;
 
 	bool robbedStranger;
 	bool helpedStranger;

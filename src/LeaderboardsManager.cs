@@ -39,10 +39,10 @@ public class LeaderboardsManager : MonoBehaviour {
 		if (IsFirstLogin ()) {
 			return true;
 		} else {
-			return WasLooggedInBefore ();
+			return WasLoggedInBefore ();
 		}
 	}
-	bool WasLooggedInBefore (){
+	bool WasLoggedInBefore (){
 		return PlayerPrefs.GetInt(wasLoggedKey)>0;
 	}
 	bool IsFirstLogin(){

@@ -231,13 +231,13 @@ public class MainMenuManager : MonoBehaviour {
     /// matches the message. The target text must start empty, otherwise the match never happens and
     /// the index runs past the end.
     /// </summary>
-    IEnumerator AutoTypeText(string messege, int counter, Text targetText, float speed)
+    IEnumerator AutoTypeText(string message, int counter, Text targetText, float speed)
     {
-        targetText.text += messege[counter];
+        targetText.text += message[counter];
         counter++;
         yield return new WaitForSeconds(speed);
-        if (!targetText.text.Equals(messege))
-            StartCoroutine(AutoTypeText(messege, counter, targetText, speed));
+        if (!targetText.text.Equals(message))
+            StartCoroutine(AutoTypeText(message, counter, targetText, speed));
     }
 
     /// <summary>
