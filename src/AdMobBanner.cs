@@ -50,12 +50,8 @@ public class AdMobBanner : MonoBehaviour
 
     private void RequestBanner()
     {
-        string adId;
-
-        adId = "YOUR_ADMOB_BANNER_AD_UNIT_ID";
-
         // Smart banner sized to the screen width and anchored at the bottom.
-        bannerView = new BannerView(adId, AdSize.SmartBanner, AdPosition.Bottom);
+        bannerView = new BannerView("YOUR_ADMOB_BANNER_AD_UNIT_ID", AdSize.SmartBanner, AdPosition.Bottom);
         request = new AdRequest.Builder().AddTestDevice("SIMULATOR")
             .AddTestDevice("YOUR_TEST_DEVICE_ID_1")
             .AddTestDevice("YOUR_TEST_DEVICE_ID_2")

@@ -41,19 +41,15 @@ public partial class GameManager : MonoBehaviour
 		languageManager.ChangeLanguage(language);
 
 		// Setup localized text for our goods.
-        string[] goodsRespectivelyToUser = new string[] { STRING_GOODS_GRAIN, STRING_GOODS_COAL, STRING_GOODS_FRUITS, STRING_GOODS_FISHES, STRING_GOODS_SALT, STRING_GOODS_WINE,
+        goodsRespectivelyToUser = new string[] { STRING_GOODS_GRAIN, STRING_GOODS_COAL, STRING_GOODS_FRUITS, STRING_GOODS_FISHES, STRING_GOODS_SALT, STRING_GOODS_WINE,
                                                                    STRING_GOODS_SPICES, STRING_GOODS_MEDICINES, STRING_GOODS_IRON, STRING_GOODS_NARCOTICS, STRING_GOODS_POISON,
                                                                    STRING_GOODS_BRONZE, STRING_GOODS_RUBIES, STRING_GOODS_WEAPON };
-        this.goodsRespectivelyToUser = goodsRespectivelyToUser;
 		
-        string[] lost = new string[] { STRING_LOST1, STRING_LOST2, STRING_LOST3, STRING_LOST4, STRING_LOST5 };
-        this.lost = lost;
+        lost = new string[] { STRING_LOST1, STRING_LOST2, STRING_LOST3, STRING_LOST4, STRING_LOST5 };
 
-        string[] itemNames = new string[] { STRING_ITEM_NAME1, STRING_ITEM_NAME2, STRING_ITEM_NAME3, STRING_ITEM_NAME4, STRING_ITEM_NAME5, STRING_ITEM_NAME6 };
-        this.itemNames = itemNames;
+        itemNames = new string[] { STRING_ITEM_NAME1, STRING_ITEM_NAME2, STRING_ITEM_NAME3, STRING_ITEM_NAME4, STRING_ITEM_NAME5, STRING_ITEM_NAME6 };
 
-        string[] whatToModifyLocalized = new string[] { STRING_TOMODIFY_CARAVANSPEED, STRING_TOMODIFY_PARTYATTACK, STRING_TOMODIFY_PARTYDEFENSE, STRING_TOMODIFY_CHANCETOFLEE };
-        this.whatToModifyLocalized = whatToModifyLocalized;
+        whatToModifyLocalized = new string[] { STRING_TOMODIFY_CARAVANSPEED, STRING_TOMODIFY_PARTYATTACK, STRING_TOMODIFY_PARTYDEFENSE, STRING_TOMODIFY_CHANCETOFLEE };
 		
 		//If we've saved the player's PlayerPrefs, load them in.
 		if (PlayerPrefs.HasKey("Gold" + SceneManager.GetActiveScene().buildIndex))
@@ -410,7 +406,6 @@ public partial class GameManager : MonoBehaviour
 		if (mapScrollRect.verticalNormalizedPosition >= 0.99f && mapPanel.activeSelf)
 		{
 			Vector3 positionGold = goldText.transform.parent.position;
-			Vector3 positionDate = dateText.transform.position;
 
 			goldText.transform.parent.position = Vector3.MoveTowards(positionGold, new Vector3(positionGold.x, 5.376648f, positionGold.z), Time.deltaTime * 2);
 			// The date text moves in local canvas units, so its speed is in the hundreds while the
@@ -419,7 +414,6 @@ public partial class GameManager : MonoBehaviour
 		}else
 		{
 			Vector3 positionGold = goldText.transform.parent.position;
-			Vector3 positionDate = dateText.transform.position;
 
 			goldText.transform.parent.position = Vector3.MoveTowards(positionGold, new Vector3(positionGold.x, 4.688786f, positionGold.z), Time.deltaTime * 2);	
 			dateText.GetComponent<RectTransform>().localPosition = Vector3.MoveTowards(dateText.GetComponent<RectTransform>().localPosition, new Vector3(-137.2f, dateText.GetComponent<RectTransform>().localPosition.y, dateText.GetComponent<RectTransform>().localPosition.z), Time.deltaTime * 500);

@@ -24,7 +24,6 @@ public partial class GameManager : MonoBehaviour {
                 if (ownedItems[i].WhatToModify() == Item.ToModify.CaravanSpeed) itemModifier += ownedItems[i].GetModifier();
             }
         }
-        string speedText = string.Empty;
         switch (season) {
             // Season base speed: summer fastest (1.2), winter slowest (0.6). An unmatched season
             // string leaves travelSpeed unchanged. overallTravelling must already be current, so
@@ -38,8 +37,7 @@ public partial class GameManager : MonoBehaviour {
         // The purchased booster adds 50% on top of everything else; e.g. 1.0 base plus 0.2 caravan
         // gives 1.2, boosted to 1.8.
         if (PlayerPrefs.HasKey("ProductBoughtCaravanSpeedBooster")) travelSpeed += (travelSpeed * 0.5f);
-        speedText = string.Empty + travelSpeed;
-        stats.RefreshCaravanSpeedText(speedText);
+        stats.RefreshCaravanSpeedText(string.Empty + travelSpeed);
     }
 
     private void SetPartyBattleStats() {

@@ -62,8 +62,7 @@ public partial class GameManager : MonoBehaviour
         /// </summary>
         private void SetWage()
         {
-            float wage = (this.attack + this.defense + this.travelling) * 2;
-            this.wage = wage * UnityEngine.Random.Range(3, 8);
+            this.wage = (this.attack + this.defense + this.travelling) * 2 * UnityEngine.Random.Range(3, 8);
         }
 
         public void SetWage(float _wage)
