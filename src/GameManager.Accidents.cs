@@ -16,7 +16,7 @@ public partial class GameManager : MonoBehaviour
         // is disabled, and the flag makes each point fire only once per trip. A point triggers
         // once the slider value is at or below it.
         Slider slider = travelPanel.GetComponentInChildren<Slider>();
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < ACCIDENTS_NUMBER; i++)
         {
             // A single slider change can pass several points at once, and each one that is passed
             // opens its own encounter panel.
@@ -434,10 +434,10 @@ public partial class GameManager : MonoBehaviour
         }
         else if (type == 1)
         {
-            // The amount is 1 to TOWNS_NUMBER - 1. If it exceeds free cargo, it is clipped to the
+            // The amount is 1 to 10. If it exceeds free cargo, it is clipped to the
             // space left. For example, cargo 18, limit 20 and amount 5 give 2. A full hold gives 0
             // and shows the cargo-full text.
-            int randomAmount = UnityEngine.Random.Range(1, TOWNS_NUMBER);
+            int randomAmount = UnityEngine.Random.Range(1, 11);
             // This requires unlockedMerchandises to be at least 1, or the range is empty.
             int randomType = UnityEngine.Random.Range(0, this.unlockedMerchandises);
 
@@ -791,14 +791,14 @@ public partial class GameManager : MonoBehaviour
             accident.Find("Second").gameObject.SetActive(true);
             accident.Find("Second").GetComponentInChildren<Text>().text = STRING_TRAVEL_SAVAGES_WIN;
             
-            // The winner gets up to three random loads of 0 to TOWNS_NUMBER - 1 goods each. Each
+            // The winner gets up to three random loads of 0 to 10 goods each. Each
             // load is clipped to the remaining space, so cargo never exceeds the limit.
             if (this.cargo < this.cargoLimit)
             {
                 int space = this.cargoLimit - this.cargo;
                 for (int i = 0; i < 3; i++)
                 {
-                    int amount = UnityEngine.Random.Range(0, TOWNS_NUMBER);
+                    int amount = UnityEngine.Random.Range(0, 11);
                     if (amount > space)
                     {
                         amount = amount - (amount - space);

@@ -241,7 +241,7 @@ public partial class GameManager : MonoBehaviour
                     Text townText = townsGameObjects[i].GetComponentInChildren<Text>();
                     Sprite town = Resources.Load("town", typeof(Sprite)) as Sprite;
                     townsGameObjects[i].GetComponent<Image>().sprite = town;
-                    townText.fontSize = WARES_FOREACH;
+                    townText.fontSize = 14;
                     townText.color = pGrey;
                 }
             }
