@@ -9,7 +9,7 @@ using Xunit;
 
 public class IslandTradeTravelTests : GameTest
 {
-    // Jobs 13..17: a new or saved island, its panels, trade, merchandise unlocks, town info and travel.
+    // A new or saved island, its panels, trade, merchandise unlocks, town info and travel.
 
     [Fact]
     public void ANewIslandStartsInWinterAtTown1AndIsSavedOnPauseAndQuit()
@@ -70,7 +70,7 @@ public class IslandTradeTravelTests : GameTest
     public void BuyingAndSellingMoveGoldCargoAndOwnedGoods()
     {
         GameManager gm = Island(1);
-        int coal = Price("Coal"), fishes = Price("Fishes"), stock = int.Parse(Market("Coal", "Stock").text);
+        int coal = Price("Coal"), stock = int.Parse(Market("Coal", "Stock").text);
         gm.Buy(1);
         gm.Buyx10(1);
         Assert.Equal(5000 - 11 * coal, Field<int>(gm, "gold"));
@@ -169,7 +169,7 @@ public class IslandTradeTravelTests : GameTest
         Assert.Equal("Soyate", Shown("ActualTownName"));
     }
 
-    // The rules these jobs rest on.
+    // The rules that trade and travel rest on.
 
     [Fact]
     public void BuyingIsRefusedWithItsNoticeWhenStockCargoOrGoldIsShort()

@@ -350,7 +350,7 @@ public class MenuServiceTests : GameTest
         Assert.Equal(0f, spinner.eulerAngles.z);
     }
 
-    // Rules the jobs rest on.
+    // The rules that the menus and services rest on.
 
     [Fact]
     public void AutoSignInOnlyOnTheFirstRunOrAfterASuccess()
